@@ -68,8 +68,8 @@ namespace WikiLinks.Processing
                 {
                     if (char.IsWhiteSpace(remainingContent.Span[symbolIndex - 1]))
                     {
-                        // The mention runs from "@" over letters, digits and dots, so "@Foo.Bar,"
-                        // yields "@Foo.Bar".
+                        // The mention runs from "@" over letters, digits and dots, less trailing
+                        // dots, so "@Foo.Bar," and a sentence-ending "@Foo.Bar." yield "@Foo.Bar".
                         remainingContent = remainingContent[symbolIndex..];
 
                         int wordLength = 1;
@@ -80,12 +80,12 @@ namespace WikiLinks.Processing
                             wordLength++;
                         }
 
-                        var typeReference = remainingContent[..wordLength].ToString();
+                        var typeReference = remainingContent[..wordLength].ToString().TrimEnd('.');
 
                         var replacement = await this.GetReplacement(typeReference, context).ConfigureAwait(false);
 
                         sb.Append(replacement);
-                        remainingContent = remainingContent[wordLength..];
+                        remainingContent = remainingContent[typeReference.Length..];
                     }
 
                     else
@@ -109,7 +109,7 @@ namespace WikiLinks.Processing
         {
 
 
-            // Drops "@" and trailing dots, so a sentence-ending "@Foo." looks up "Foo".
+            // Drops "@" and leading dots, so "@.Foo" looks up "Foo".
             var typeName = typeReference.AsSpan(1).ToString().Trim('.');
 
             var resolvedType = this.typeResolver.TryResolve(typeName);
