@@ -4,10 +4,12 @@ namespace WikiLinks.Resolvers.Xref
 {
     /// <summary>
     /// Looks up names in the public Microsoft Learn xref service to link framework types.
+    /// The environment variable WIKILINKS_XREF_URL points it at another service.
     /// </summary>
     internal class MsXrefResolver
     {
         readonly HttpClient httpClient;
+        readonly string serviceUrl = Environment.GetEnvironmentVariable("WIKILINKS_XREF_URL") ?? "https://learn.microsoft.com";
 
         public MsXrefResolver()
         {
@@ -23,7 +25,7 @@ namespace WikiLinks.Resolvers.Xref
             {
                 MsTypeMetadata[] result;
                 // The uid is inserted unescaped into the query string.
-                await using (var stream = await httpClient.GetStreamAsync($"https://learn.microsoft.com/api/xref/query?uid={uid}"))
+                await using (var stream = await httpClient.GetStreamAsync($"{serviceUrl}/api/xref/query?uid={uid}"))
                 {
                     result = JsonSerializer.DeserializeFromStream<MsTypeMetadata[]>(stream);
                 }
