@@ -63,16 +63,15 @@ namespace WikiLinks.Models
         {
             get
             {
-                var declaration = Syntax?.Content?.Split('\n').Last();
+                // Constraints after "where" are left out, and commas inside <...> don't split.
+                var declaration = Syntax?.Content?.Split('\n').Last().Split(" where ")[0];
                 var colonIndex = declaration?.IndexOf(" : ") ?? -1;
                 if (colonIndex < 0)
                 {
                     return null;
                 }
 
-                // Constraints after "where" are left out, and commas inside <...> don't split.
-                var baseList = declaration[(colonIndex + 3)..].Split(" where ")[0];
-                return Regex.Split(baseList, ",(?![^<]*>)").Select(e => e.Trim()).ToList();
+                return Regex.Split(declaration[(colonIndex + 3)..], ",(?![^<]*>)").Select(e => e.Trim()).ToList();
             }
         }
 
