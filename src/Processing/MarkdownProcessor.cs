@@ -110,7 +110,8 @@ namespace WikiLinks.Processing
 
 
             // Drops "@" and leading dots, so "@.Foo" looks up "Foo".
-            var typeName = typeReference.AsSpan(1).ToString().Trim('.');
+            var fullName = typeReference.AsSpan(1).ToString().Trim('.');
+            var typeName = fullName;
 
             var resolvedType = this.typeResolver.TryResolve(typeName);
             if (resolvedType != null)
@@ -145,9 +146,8 @@ namespace WikiLinks.Processing
                 }
             }
 
-            // Ambiguity is checked on the possibly shortened name from the member attempt, not
-            // always on the full mention.
-            if(this.typeResolver.IsAmbiguous(typeName))
+            // Ambiguity is checked on the full mention and on the type part of the member attempt.
+            if(this.typeResolver.IsAmbiguous(fullName) || this.typeResolver.IsAmbiguous(typeName))
             {
                 context.AmbiguousReferences.Add(typeReference);
                 return typeReference;
