@@ -24,8 +24,7 @@ namespace WikiLinks.Resolvers.Xref
             try
             {
                 MsTypeMetadata[] result;
-                // The uid is inserted unescaped into the query string.
-                await using (var stream = await httpClient.GetStreamAsync($"{serviceUrl}/api/xref/query?uid={uid}"))
+                await using (var stream = await httpClient.GetStreamAsync($"{serviceUrl}/api/xref/query?uid={Uri.EscapeDataString(uid)}"))
                 {
                     result = JsonSerializer.DeserializeFromStream<MsTypeMetadata[]>(stream);
                 }
