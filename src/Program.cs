@@ -69,8 +69,8 @@ namespace WikiLinks
                 var playerFeaturesGenerator = new PlayerFeaturesGenerator(markdownFolderPath, resolver);
                 await playerFeaturesGenerator.GenerateDocFile(playerFeaturesFile);
 
-                var executor = new MarkdownProcessor(markdownFolderPath, resolver);
-                var issues = await executor.ProcessFiles().ConfigureAwait(false);
+                var markdownProcessor = new MarkdownProcessor(markdownFolderPath, resolver);
+                var issues = await markdownProcessor.ProcessFiles().ConfigureAwait(false);
 
                 // Every processed file gets an entry, even one with no mentions, which then prints
                 // just its name.

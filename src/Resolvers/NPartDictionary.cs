@@ -14,14 +14,14 @@ namespace WikiLinks.Resolvers
 
         public NPartDictionary(int nParts, IList<ItemViewModel> models)
         {
-            Nparts = nParts;
+            NParts = nParts;
             // Models whose N-part name is null are left out of both sets.
             var groups = models.Select(e => new { Name = e.GetNPartName(nParts), Model = e }).Where(e => e.Name != null).GroupBy(e => e.Name).ToList();
             this.ambiguousList = groups.Where(e => e.Count() >1).Select(e => e.Key).ToHashSet();
             this.itemDic = groups.Where(e => e.Count() == 1).ToDictionary(e => e.Key, e => e.First().Model);
         }
 
-        public int Nparts { get; }
+        public int NParts { get; }
 
         public bool IsAmbiguous(string typeName)
         {

@@ -20,14 +20,14 @@ namespace WikiLinks.Resolvers
 
         public bool IsAmbiguous(string typeName)
         {
-            var npartDicts = this.GetNPartDictionary(typeName);
-            return npartDicts.IsAmbiguous(typeName);
+            var npartDictionary = this.GetNPartDictionary(typeName);
+            return npartDictionary.IsAmbiguous(typeName);
         }
 
         public ItemViewModel TryResolve(string typeName)
         {
-            var npartDicts = this.GetNPartDictionary(typeName);
-            return npartDicts.TryResolve(typeName);
+            var npartDictionary = this.GetNPartDictionary(typeName);
+            return npartDictionary.TryResolve(typeName);
         }
 
         public IEnumerable<ItemViewModel> FindInterfaceInheritorsOf(ItemViewModel model)
