@@ -124,7 +124,7 @@ namespace WikiLinks.Processing
             var tokens = typeName.Split('.');
             if (tokens.Length > 1)
             {
-                typeName = $"{tokens.Take(tokens.Length - 1).JoinString(".")}";
+                typeName = tokens.Take(tokens.Length - 1).JoinString(".");
 
                 var memberName = tokens.Last();
 
@@ -165,7 +165,7 @@ namespace WikiLinks.Processing
             return typeReference;
         }
 
-        private string CreateMsLink(WikiLinks.Resolvers.Xref.MsTypeMetadata msType, ResolutionContext resolutionContext)
+        private string CreateMsLink(MsTypeMetadata msType, ResolutionContext resolutionContext)
         {
             resolutionContext.SuccessfulReferences.Add($"{msType.fullName} => {msType.href}");
             return $"<a href=\"{msType.href}\">{msType.fullName}</a>";
