@@ -155,7 +155,7 @@ namespace WikiLinks.Processing
 
             // Only when local lookup fails is the external service queried, one request per
             // mention.
-            var msType = await this.msResolver.TryResolve(typeReference.Trim(new []{'@','.'})).ConfigureAwait(false);
+            var msType = await this.msResolver.TryResolve(fullName).ConfigureAwait(false);
             if (msType != null)
             {
                 return CreateMsLink(msType, context);
